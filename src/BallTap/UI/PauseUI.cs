@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace BallTap.UI
+{
+    public class PauseUI : GameUIPanel
+    {
+    }
+}
