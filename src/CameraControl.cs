@@ -8,7 +8,7 @@ public class CameraControl : MonoBehaviour
 
     // 是否正常移动
     private bool isMove = false;
-    //摄像机运动速度 = PlayerControl.PLAYER_X_SPEED
+    //摄像机运动速度 = MyConfiguration.PLAYER_X_SPEED
     //摄像机围绕定点抖动速度
     private Vector3 currentSpeed;
     private ShakeCamera shakeControl;
@@ -89,7 +89,7 @@ public class CameraControl : MonoBehaviour
             }
             oldPosition = transform.position;
             //速度适配帧率
-            oldPosition.x += PlayerControl.PLAYER_X_SPEED * 0.016f;
+            oldPosition.x += MyConfiguration.PLAYER_X_SPEED * 0.016f;
             transform.position = oldPosition;
         }
     }
@@ -101,7 +101,7 @@ public class CameraControl : MonoBehaviour
         if (GameStatus.currentState == GameStatus.GameState.PLAYING)
         {
             oldPosition = transform.position;
-            oldPosition.x += PlayerControl.PLAYER_X_SPEED * Time.deltaTime;
+            oldPosition.x += MyConfiguration.PLAYER_X_SPEED * Time.deltaTime;
             transform.position = oldPosition;
         }
     }

@@ -35,6 +35,7 @@ public class GameStatus : MonoBehaviour
         oldState = GameState.SHOP;
         currentState = GameState.LOAD;
         LTDebug.LTDebug.Enable = false;
+        Localization.SetLanguage(Application.systemLanguage);
         // Reapplies the saved sound setting so AudioListener.volume matches the save file from the
         // first frame; this also triggers the first read of the save file.
         MyConfiguration.SetMusic(MyConfiguration.GetMusic());
@@ -208,6 +209,8 @@ public class GameStatus : MonoBehaviour
         // once per game.
         if (currentState == GameState.OVER) { return; }
         GameStatus.currentState = GameState.OVER;
+        isNewRecord = score > MyConfiguration.GetBestScore();
+        ScreenShotUtil.ShotScreen();
         PlayerControl.getInstance().ReleaseFreezen();
         MusicControl.GetInstance().PlayDead();
         MyConfiguration.AddContinueTimes();

@@ -192,7 +192,7 @@ public class JumpControl : MonoBehaviour {
     /// Order matters: input is read, then speed is set, then the move uses both.
     /// </summary>
     private void LateUpdate() {
-        if (GameStatus.currentState == MyEnumState.START) {
+        if (GameStatus.currentState == GameStatus.GameState.PLAYING) {
             JudgeInput();
             JudgeSpeed();
             JudgeMove();
@@ -228,7 +228,7 @@ public class JumpControl : MonoBehaviour {
 
     /// <summary>
     /// fadeSpeed 0 keeps a grounded runner at its height. JudgeInput is assigned only here, so this
-    /// must run before LateUpdate reaches START.
+    /// must run before LateUpdate reaches PLAYING.
     /// </summary>
     public void initAllStatus() {
         isJump = false;

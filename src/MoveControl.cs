@@ -10,7 +10,7 @@ public class MoveControl : MonoBehaviour {
     private float smoothTime = 1;
     //为主角平滑过度右移，实现加速
     private void SmoothMove() {
-        if (GameStatus.currentState == MyEnumState.START) {
+        if (GameStatus.currentState == GameStatus.GameState.PLAYING) {
             oldPosition = transform.position;
             oldPosition.x = Mathf.SmoothDamp(transform.position.x, transform.position.x + 13.200001f, ref xVelocity, smoothTime);
             transform.position = oldPosition;

@@ -18,7 +18,7 @@ public class NewPlayerCollider : MonoBehaviour {
 
     // 判断Y轴是否下坠太远
     private void Update() {
-        if (GameStatus.currentState == MyEnumState.START) {
+        if (GameStatus.currentState == GameStatus.GameState.PLAYING) {
             // Dropping below y -5 ends the game.
             if (transform.position.y < -5f) {
                 LTDebug.LTDebug.Log("游戏结束：掉下去了");
@@ -29,7 +29,7 @@ public class NewPlayerCollider : MonoBehaviour {
 
     //地面检测
     private void OnTriggerEnter(Collider other) {
-        if (GameStatus.currentState != MyEnumState.START) {
+        if (GameStatus.currentState != GameStatus.GameState.PLAYING) {
             return;
         }
         tempObj = other.gameObject;
@@ -60,8 +60,8 @@ public class NewPlayerCollider : MonoBehaviour {
         }
         colliderList.Remove(other.gameObject);
         // The runner falls only when it touches nothing and is not jumping. Removal also happens
-        // outside START, and removing an untracked object changes nothing.
-        if (colliderList.Count == 0 && GameStatus.currentState == MyEnumState.START && !jumpControl.getIsJump()) {
+        // outside PLAYING, and removing an untracked object changes nothing.
+        if (colliderList.Count == 0 && GameStatus.currentState == GameStatus.GameState.PLAYING && !jumpControl.getIsJump()) {
             jumpControl.setCanFall();
         }
     }

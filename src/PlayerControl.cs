@@ -1,5 +1,5 @@
 using UnityEngine;
-using TallaFen.Tools.Shop;
+using IxlaTorGame.Tools.Shop;
 
 //负责角色皮肤的初始化
 public class PlayerControl :MonoBehaviour

@@ -67,7 +67,7 @@ public class PointsGenerator : MonoBehaviour {
 	}
     //自动销毁屏幕以外金币
     private void AutoDestroyPoints(){
-        if (GameStatus.currentState != MyEnumState.START) {
+        if (GameStatus.currentState != GameStatus.GameState.PLAYING) {
             return;
         }
         if (transform.childCount == 0) {

@@ -66,6 +66,6 @@ public class SDKUtils
 
     internal static void LogEvent(string v)
     {
-
+        IxlatorIAPSDK.setTestFunc2(EVENT + SEPERATOR + v);
     }
 }

@@ -3,10 +3,10 @@ using UnityEngine;
 //放在主角上半部分，主要用于检测主角是否撞墙
 public class UpCollider : MonoBehaviour{
 	/// <summary>
-	/// Any contact between this collider and a "floor" object ends the game, but only in START.
+	/// Any contact between this collider and a "floor" object ends the game, but only in PLAYING.
 	/// </summary>
 	private void OnCollisionEnter(Collision collision){
-		if (GameStatus.currentState != MyEnumState.START) {
+		if (GameStatus.currentState != GameStatus.GameState.PLAYING) {
 			return;
 		}
 		GameObject hitObj = collision.gameObject;
