@@ -23,8 +23,8 @@ public abstract class GameTest : IDisposable
         Restart();
     }
 
-    /// <summary>A new start of the program over the same save folder.</summary>
-    protected void Restart()
+    /// <summary>A new start of the program over the same save folder; setup runs before the scene is built.</summary>
+    protected void Restart(Action setup = null)
     {
         foreach (Type type in new[] { typeof(GameObject), typeof(GameStatus), typeof(Host) }.SelectMany(t => t.Assembly.GetTypes()))
         {
@@ -45,7 +45,51 @@ public abstract class GameTest : IDisposable
             }
         }
         Application.persistentDataPath = folder;
+        if (setup != null)
+        {
+            setup();
+        }
         host = new Host();
+    }
+
+    /// <summary>A save file of a later launch, and the shop's when given, then a restart.</summary>
+    protected void Seed(int gold = 0, int best = 0, int continues = 0, bool firstOver = false, string shop = null)
+    {
+        File.WriteAllText(folder + "/savedata", string.Format("MAX_SCORE:::{0}|||GOLD:::{1}|||MUSIC:::1|||CONTINUE:::{2}|||ISFIRST:::1|||ISFIRSTOVER:::{3}", best, gold, continues, firstOver ? 0 : 1));
+        if (shop != null)
+        {
+            File.WriteAllText(folder + "/shopdata", shop);
+        }
+        Restart();
+    }
+
+    protected string Saved
+    {
+        get { return File.ReadAllText(folder + "/savedata"); }
+    }
+
+    protected string Log
+    {
+        get { return log.ToString(); }
+    }
+
+    /// <summary>The text of the Text on screen of that name.</summary>
+    protected string Text(string name)
+    {
+        GameObject go = host.Find(name);
+        Assert.True(go != null, name + " is not on screen");
+        return go.GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    protected bool Shown(string name)
+    {
+        return host.Find(name) != null;
+    }
+
+    /// <summary>Every clip asked of MusicControl's audio sources, in order per source.</summary>
+    protected string[] Sounds()
+    {
+        return MusicControl.GetInstance().GetComponentsInChildren<AudioSource>().SelectMany(s => s.played).Select(c => c.name).ToArray();
     }
 
     protected void Run(params string[] lines)
@@ -74,13 +118,19 @@ public abstract class GameTest : IDisposable
         Assert.Equal(GameStatus.GameState.PLAYING, GameStatus.currentState);
     }
 
-    /// <summary>Runs without a press until the run ends, then waits for the over panel.</summary>
-    protected void Die()
+    /// <summary>Runs frames while PLAYING, at most the given seconds.</summary>
+    protected void RunWhilePlaying(float seconds)
     {
-        for (int i = 0; i < 1200 && GameStatus.currentState == GameStatus.GameState.PLAYING; i++)
+        for (int i = 0; i < seconds * 60 && GameStatus.currentState == GameStatus.GameState.PLAYING; i++)
         {
             host.Wait(Host.FrameTime);
         }
+    }
+
+    /// <summary>Runs without a press until the run ends, then waits for the over panel.</summary>
+    protected void Die()
+    {
+        RunWhilePlaying(20);
         Run("wait 0.5");
         Assert.Equal(GameStatus.GameState.OVER, GameStatus.currentState);
     }
