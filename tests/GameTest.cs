@@ -143,6 +143,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        Assert.DoesNotContain("EXCEPTION", Log);
         if (Directory.Exists(folder))
         {
             Directory.Delete(folder, true);
