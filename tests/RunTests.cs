@@ -123,6 +123,7 @@ public class RunTests : GameTest
     [Fact]
     public void CoinAddsGoldAndGoesBackToThePool()
     {
+        MapControl.fixedMission = 3;
         StartRun();
         Transform coins = PointsGenerator.getInstance().transform;
         PointsGenerator.getInstance().AddPoint(Runner.position.x + 2, 1);
