@@ -4,8 +4,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         LinuxPlayer,
-        WindowsPlayer,
-        OSXPlayer,
         Android,
         IPhonePlayer,
     }
@@ -21,7 +19,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
         Menu,
     }
@@ -29,7 +26,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default,
-        Once,
         Loop,
     }
 

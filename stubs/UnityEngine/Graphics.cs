@@ -202,14 +202,6 @@ namespace UnityEngine
         public int subMeshCount
         {
             get { return subMeshes.Count; }
-            set
-            {
-                while (subMeshes.Count < value)
-                {
-                    subMeshes.Add(new int[0]);
-                }
-                subMeshes.RemoveRange(value, subMeshes.Count - value);
-            }
         }
 
         /// <summary>Every sub-mesh's triangles together; setting it leaves one sub-mesh.</summary>
@@ -222,11 +214,6 @@ namespace UnityEngine
         public int[] GetTriangles(int submesh)
         {
             return subMeshes[submesh];
-        }
-
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            subMeshes[submesh] = triangles;
         }
     }
 

@@ -75,7 +75,7 @@ namespace UnityEngine
         /// Deep copy of a game object with its children and components; fields are copied, and
         /// references into the copied tree point at the copies.
         /// </summary>
-        public static Object Instantiate(Object original)
+        private static Object Instantiate(Object original)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -158,11 +158,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
 
         public bool activeSelf
         {
