@@ -8,7 +8,7 @@ public class BasePanel : MonoBehaviour
 {
     protected const string Exit_Trigger = "Exit";
 
-    public Animator animator;
+    protected Animator animator;
     protected bool canClick = true;
     protected GameStatus.GameState nextState;
 
