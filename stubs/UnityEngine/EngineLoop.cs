@@ -61,11 +61,11 @@ namespace UnityEngine
                     Call(c, "Start", null);
                 }
             }
-            Broadcast("Update", null);
+            Broadcast("Update", null, true);
             RunRoutines(false);
             RunTimers(invokes, Time.time);
             RunTimers(animationEvents, Time.realtimeSinceStartup);
-            Broadcast("LateUpdate", null);
+            Broadcast("LateUpdate", null, true);
             RunRoutines(true);
             foreach (Object o in destroyQueue.ToArray())
             {
@@ -89,14 +89,15 @@ namespace UnityEngine
         /// <summary>The app goes to the background (true) or comes back (false).</summary>
         public static void ApplicationPause(bool paused)
         {
-            Broadcast("OnApplicationPause", new object[] { paused });
+            Broadcast("OnApplicationPause", new object[] { paused }, false);
         }
 
-        private static void Broadcast(string message, object[] args)
+        /// <summary>Sends the message to every active behaviour; startedOnly keeps to those whose Start has run.</summary>
+        private static void Broadcast(string message, object[] args, bool startedOnly)
         {
             foreach (Component c in awake.ToArray())
             {
-                if (c.isActiveAndEnabled && (c.started || message == "OnApplicationPause"))
+                if (c.isActiveAndEnabled && (c.started || !startedOnly))
                 {
                     Call(c, message, args);
                 }

@@ -77,7 +77,7 @@ namespace UnityEngine
         /// </summary>
         private static Object Instantiate(Object original)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            var source = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, map);
             foreach (KeyValuePair<Object, Object> pair in map)
@@ -92,7 +92,7 @@ namespace UnityEngine
             {
                 EngineLoop.Activate(copy);
             }
-            return original is GameObject ? copy : map[original];
+            return copy;
         }
 
         private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)

@@ -81,7 +81,7 @@ namespace UnityEngine
 
         private static IEnumerable<Collider> Colliders()
         {
-            foreach (Component c in EngineLoop.components.ToArray())
+            foreach (Component c in EngineLoop.components)
             {
                 var collider = c as Collider;
                 if (collider != null && collider.usable)
