@@ -101,12 +101,26 @@ public class Host
     {
         GameObject target = Find(name);
         InputField field = target == null ? null : target.GetComponent<InputField>();
-        if (field == null)
+        Toggle toggle = target == null ? null : target.GetComponent<Toggle>();
+        Slider slider = target == null ? null : target.GetComponent<Slider>();
+        bool isOn;
+        float value;
+        if (field != null)
         {
-            Console.WriteLine(name + " is not an input field on screen");
-            return;
+            field.text = text;
         }
-        field.text = text;
+        else if (toggle != null && bool.TryParse(text, out isOn))
+        {
+            toggle.isOn = isOn;
+        }
+        else if (slider != null && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+        {
+            slider.value = value;
+        }
+        else
+        {
+            Console.WriteLine(name + " is not an input field, toggle (true or false) or slider (a number) on screen");
+        }
     }
 
     private void Touch(bool down)

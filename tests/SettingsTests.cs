@@ -42,12 +42,8 @@ public class SettingsTests : GameTest
         Run("click MenuPanel OnSetClick", "wait 0.1");
         Assert.Equal("0", Settings.bestScore.text);
         Assert.True(Settings.doubleJumpSet.isOn);
-        Run("type bestScore 50", "type goldSet 70", "type missionNum 2");
-        Settings.colliderSet.isOn = false;
-        Settings.timeScaleSet.value = 0.5f;
-        Settings.doubleJumpSet.isOn = false;
-        Settings.longJumpSet.isOn = true;
-        Run("click SetPanel OnValueChange", "click SetPanel OnSubmit", "wait 0.1");
+        Run("type bestScore 50", "type goldSet 70", "type missionNum 2", "type colliderSet false", "type timeScaleSet 0.5");
+        Run("type doubleJumpSet false", "type longJumpSet true", "click SetPanel OnValueChange", "click SetPanel OnSubmit", "wait 0.1");
         Assert.Equal(GameStatus.GameState.MENU, GameStatus.currentState);
         Assert.Equal(50, MyConfiguration.GetBestScore());
         Assert.Equal(70, GameStatus.gold);

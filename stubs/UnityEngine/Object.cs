@@ -260,15 +260,6 @@ namespace UnityEngine
                 transform.GetChild(i).gameObject.Collect(type, includeInactive, found);
             }
         }
-
-        /// <summary>Calls the named method on every behaviour of this object that has one.</summary>
-        public void SendMessage(string methodName)
-        {
-            if (!EngineLoop.Send(this, methodName, null))
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
     }
 
     public class Component : Object
