@@ -58,7 +58,7 @@ public class LTUtils {
 		// 激活这个rt, 并从中中读取像素。  
 		RenderTexture.active = rt;
 		Texture2D screenShot = new Texture2D((int) rect.width, (int) rect.height, TextureFormat.RGB24, false);
-		screenShot.ReadPixels(rect, 0, 0); // 注：这个时候，它是从RenderTexture.active中读取像素  
+		screenShot.ReadPixels(new Rect(0, 0, rect.width, rect.height), 0, 0); // 注：这个时候，它是从RenderTexture.active中读取像素  
 		screenShot.Apply();
 
 		// 重置相关参数，以使用camera继续在屏幕上显示  

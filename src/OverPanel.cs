@@ -184,6 +184,7 @@ public class OverPanel : BasePanel
         {
 
             SDKUtils.LogEvent("FREE_GETMONEY_CLICK[OVER_PANEL]");
+            canClick = false;
             nextState = GameStatus.GameState.GIFT;
             animator.SetTrigger(Exit_Trigger);
         }

@@ -193,6 +193,7 @@ public class ScreenShotUtil : MonoBehaviour {
         string filename = imgPath;
         // Every capture writes to the same file, replacing the previous picture.
         System.IO.File.WriteAllBytes(filename, bytes);
+        Destroy(screenShot);
     }
 
     private string SavePictureToPath(string imgPath) {
@@ -217,7 +218,8 @@ public class ScreenShotUtil : MonoBehaviour {
         Destroy(this.mSavedRender);
         byte[] bytes = this.mSavedScreen.EncodeToPNG();
         System.IO.File.WriteAllBytes(imgPath, bytes);
-        // Only the encoded bytes are kept; the texture reference is dropped after writing.
+        // Only the encoded bytes are kept; the texture is destroyed after writing.
+        Destroy(this.mSavedScreen);
         this.mSavedScreen = null;
         return imgPath;
     }

@@ -132,13 +132,19 @@ public class SetPanel : MonoBehaviour {
     public void OnSubmit()
     {
         string numString = missionNum.text;
-        // int.Parse throws on an empty field or "-"; integer validation does not stop either one.
-        int setMissionNum = int.Parse(numString);
+        // Integer validation still lets a field be empty or "-": such a mission is none, such a
+        // score or gold keeps the saved value.
+        int setMissionNum;
+        int.TryParse(numString, out setMissionNum);
         if (setMissionNum <= 0)
             setMissionNum = -1;
         string tmp = bestScore.text;
-        int setBestScore = int.Parse(tmp);
-        int setGold = int.Parse(goldSet.text);
+        int setBestScore;
+        if (!int.TryParse(tmp, out setBestScore))
+            setBestScore = MyConfiguration.GetBestScore();
+        int setGold;
+        if (!int.TryParse(goldSet.text, out setGold))
+            setGold = MyConfiguration.GetGold();
 
         MyConfiguration.DebugScore(setBestScore);
         MapControl.fixedMission = setMissionNum;

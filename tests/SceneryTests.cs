@@ -110,6 +110,9 @@ public class SceneryTests : GameTest
         Assert.All(Runner.GetComponentsInChildren<Transform>(true), t => Assert.Equal(11, t.gameObject.layer));
         LTUtils.CaptureCamera(Camera.main, new Rect(0, 0, 48, 80), folder + "/capture.png");
         Assert.Equal(new[] { 48, 80 }, PngSize(folder + "/capture.png"));
+        // The render texture is only rect-sized, so an offset rect gives the same whole picture.
+        LTUtils.CaptureCamera(Camera.main, new Rect(10, 20, 48, 80), folder + "/offset.png");
+        Assert.Equal(File.ReadAllBytes(folder + "/capture.png"), File.ReadAllBytes(folder + "/offset.png"));
 
         var target = new GameObject("target").transform;
         target.gameObject.AddComponent<RotateTest>().m_Target = target;
