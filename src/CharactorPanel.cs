@@ -29,7 +29,7 @@ public class CharactorPanel : BasePanel {
 		MusicControl.GetInstance ().PlayLottery ();
 		this.canClick = false;
 		// A draw costs 1000 coins. The reduced balance is saved before the open animation starts.
-		GameStatus.gold -= 1000;
+		GameStatus.gold -= MyConfiguration.LOTTERY_GOLD;
 		MyConfiguration.SaveGold(GameStatus.gold);
 		this.gold.text = string.Empty + GameStatus.gold;
 		this.nextState = GameStatus.GameState.LOTTERY;

@@ -39,9 +39,9 @@ public class JumpControl : MonoBehaviour {
         #region ray
         oldPosition = transform.position;
         tempYMove = ySpeed * Time.deltaTime;
-        // Forward step of 13.200001 units per second. ReleaseFreezen hands the same figure to the
-        // rigidbody.
-        tempXMove = 13.200001f * Time.deltaTime;
+        // Forward step of PLAYER_X_SPEED units per second. ReleaseFreezen hands the same figure
+        // to the rigidbody.
+        tempXMove = MyConfiguration.PLAYER_X_SPEED * Time.deltaTime;
         // 撞击检测
         if (ySpeed > 0) {
             tempOrign1.x = transform.position.x + 0.45f;
@@ -154,7 +154,7 @@ public class JumpControl : MonoBehaviour {
         }
         isJump = true;
         remainPressTime = 0;
-        ySpeed = 24f;
+        ySpeed = MyConfiguration.UP_GIVEN_SPEED;
         isFirstTouch = true;
     }
 
@@ -168,22 +168,22 @@ public class JumpControl : MonoBehaviour {
             if (upPress && isFirstTouch) {// 按下状态，表示一直按着
                 // Long jump: holding uses a gravity of 23 for up to 0.8 s. Without long jump, or
                 // once that time has passed, it uses 100.8.
-                if (!MyConfiguration.ENABLE_LONG_JUMP || (remainPressTime >= 0.8f)) {
-                    fadeSpeed = 100.8f;
+                if (!MyConfiguration.ENABLE_LONG_JUMP || (remainPressTime >= MyConfiguration.MAXIMUM_PRESS_TIME)) {
+                    fadeSpeed = MyConfiguration.FAST_DOWN_SPEED;
                 } else {
-                    fadeSpeed = 23f;
+                    fadeSpeed = MyConfiguration.SLOW_DOWN_SPEED;
                     remainPressTime += Time.deltaTime;
                 }
             } else if (MyConfiguration.ENABLE_DOUBLE_JUMP && upPress && !isFirstTouch && isSecondTouch) {
                 MusicControl.GetInstance().PlayJump();
-                ySpeed = 24f;
+                ySpeed = MyConfiguration.UP_GIVEN_SPEED;
                 isFirstTouch = false;
                 isSecondTouch = false;
             }
             // Letting go during the first jump switches to full gravity and allows the double
             // jump.
             if (!upPress && isFirstTouch) {
-                fadeSpeed = 100.8f;
+                fadeSpeed = MyConfiguration.FAST_DOWN_SPEED;
                 isFirstTouch = false;
             }
         }
@@ -223,7 +223,7 @@ public class JumpControl : MonoBehaviour {
         isFirstTouch = true;
         isSecondTouch = true;
         ySpeed = 0f;
-        fadeSpeed = 100.8f;
+        fadeSpeed = MyConfiguration.FAST_DOWN_SPEED;
     }
 
     /// <summary>

@@ -295,7 +295,7 @@ public class OverPanel : BasePanel
         ReplaceUIImage();
         // After 10 continues a trial is offered and the counter resets, so the offer comes at most
         // once per 10.
-        if (MyConfiguration.GetContinueTimes() >= 10)
+        if (MyConfiguration.GetContinueTimes() >= MyConfiguration.TRY_NEED_TIME)
         {
             isTry = true;
             MyConfiguration.ClearContinueTimes();
@@ -307,7 +307,7 @@ public class OverPanel : BasePanel
 
         // The full-screen ad runs only without the no-ads purchase, after at least 5 counted
         // times, then the count resets.
-        if (!IxlaTorGame.Tools.Shop.Shop.Inst.IsNoAds && MyConfiguration.NOADS_TIMES >= 5)
+        if (!IxlaTorGame.Tools.Shop.Shop.Inst.IsNoAds && MyConfiguration.NOADS_TIMES >= MyConfiguration.MAX_NO_ADS_TIME)
         {
             IxlaTorGame.Tools.IAP.IxlatorIAPSDK.showBigAd();
             IxlaTorGame.Tools.IAP.IxlatorIAPSDK.addBigAd();
@@ -351,13 +351,13 @@ public class OverPanel : BasePanel
         {
             canWatchVideo = true;
             canGetFreeMoney = false;
-            MyConfiguration.FREE_GOLD = 100;
+            MyConfiguration.FREE_GOLD = MyConfiguration.VIDEO_GOLD;
         }
-        else if (GameStatus.GAME_TIME > 300)
+        else if (GameStatus.GAME_TIME > MyConfiguration.GET_FREE_GOLD_TIME)
         {
             canGetFreeMoney = true;
             canWatchVideo = false;
-            MyConfiguration.FREE_GOLD = 50;
+            MyConfiguration.FREE_GOLD = MyConfiguration.GIFT_GOLD;
         }
         else
         {
@@ -375,7 +375,7 @@ public class OverPanel : BasePanel
     {
         SDKUtils.LogEvent("AWARDS_VIDEO_SUCCESS[OVER_PANEL]");
         MyConfiguration.NOADS_TIMES = 0;
-        MyConfiguration.FREE_GOLD = 100;
+        MyConfiguration.FREE_GOLD = MyConfiguration.VIDEO_GOLD;
         mInstance.nextState = GameStatus.GameState.GIFT;
         mInstance.animator.SetTrigger(Exit_Trigger);
     }
@@ -530,9 +530,9 @@ public class OverPanel : BasePanel
     void UpdateLotteryButton()
     {
         // The lottery costs 1000 gold; e.g. 640 gold shows "still short 360".
-        if (GameStatus.gold < 1000)
+        if (GameStatus.gold < MyConfiguration.LOTTERY_GOLD)
         {
-            mLotteryText.text = Localization.GetText("还差") + (1000 - GameStatus.gold) + Localization.GetText("金币可以抽奖");
+            mLotteryText.text = Localization.GetText("还差") + (MyConfiguration.LOTTERY_GOLD - GameStatus.gold) + Localization.GetText("金币可以抽奖");
             mImg1.SetActive(false);
             mImg2.SetActive(false);
             canLottery = false;
@@ -568,7 +568,7 @@ public class OverPanel : BasePanel
         {
             // Countdown to the 300 s free-gold limit; e.g. GAME_TIME 185.7 gives 115, shown as
             // 1:55.
-            int time = 300 - (int)GameStatus.GAME_TIME;
+            int time = MyConfiguration.GET_FREE_GOLD_TIME - (int)GameStatus.GAME_TIME;
             int minute = time / 60;
             int second = time % 60;
             mVideoText.text = minute + ":" + (second < 10 ? "0" : "") + second + Localization.GetText("后免费获得金币");

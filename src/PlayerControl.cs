@@ -77,7 +77,7 @@ public class PlayerControl :MonoBehaviour
         mBoxCollider.isTrigger = false;
         mRigibody.isKinematic = false;
         // Hands over the current run and jump speeds so the body keeps its momentum.
-        mRigibody.velocity = new Vector3(13.200001f, jumpControl.GetYSpeed(), 0);
+        mRigibody.velocity = new Vector3(MyConfiguration.PLAYER_X_SPEED, jumpControl.GetYSpeed(), 0);
     } 
     //被人替换
     private void ReplaceModel(GameObject modelObj){

@@ -58,9 +58,9 @@ public class SetPanel : MonoBehaviour {
         bestScore.text = "" + MyConfiguration.GetBestScore();
         goldSet.text = "" + MyConfiguration.GetGold();
         // These fields show fixed numbers, and OnSubmit never reads them back.
-        xSpeedSet.text = "" + 13.200001f;
-        gravitySet.text = "" + 100.8f;
-        upSpeedSet.text = "" + 24f;
+        xSpeedSet.text = "" + MyConfiguration.PLAYER_X_SPEED;
+        gravitySet.text = "" + MyConfiguration.FAST_DOWN_SPEED;
+        upSpeedSet.text = "" + MyConfiguration.UP_GIVEN_SPEED;
         doubleJumpSet.isOn = MyConfiguration.ENABLE_DOUBLE_JUMP;
         longJumpSet.isOn = MyConfiguration.ENABLE_LONG_JUMP;
     }

@@ -248,7 +248,7 @@ public class UIControl : MonoBehaviour {
     {
         if (obj.Name.Equals("pig2"))
         {
-            GameStatus.gold += 10000;
+            GameStatus.gold += MyConfiguration.BUY_GOLD;
             MyConfiguration.SaveGold(GameStatus.gold);
         }
     }
