@@ -70,10 +70,9 @@ public class LTUtils {
 
 		// 最后，将这张图片保存到png文件  
 		byte[] bytes = screenShot.EncodeToPNG();
-		string filename = imgPath;
 		// Overwrites any existing file. An IO failure throws here, before the texture is returned.
-		System.IO.File.WriteAllBytes(filename, bytes);
-		Debug.Log(string.Format("截屏了一张照片: {0}", filename));
+		System.IO.File.WriteAllBytes(imgPath, bytes);
+		Debug.Log(string.Format("截屏了一张照片: {0}", imgPath));
 
 		return screenShot;
 	}

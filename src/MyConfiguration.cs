@@ -171,9 +171,8 @@ public class MyConfiguration : MonoBehaviour
     public static bool SaveScore(int num)
     {
         ReadData();
-        int max = saveMaxScore;
         // Saves only when the new score is strictly greater; an equal score returns false.
-        if (num > max)
+        if (num > saveMaxScore)
         {
             saveMaxScore = num;
             SaveData();

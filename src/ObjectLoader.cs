@@ -42,7 +42,7 @@ public class ObjectLoader : MonoBehaviour {
     //先复用池中的，没有再创建
     private GameObject GetObj(GameObject prefab, string objName){
         Stack<GameObject> pool = GetPool(objName);
-        GameObject tempObj = pool.Count > 0 ? pool.Pop() : Instantiate(prefab) as GameObject;
+        GameObject tempObj = pool.Count > 0 ? pool.Pop() : Instantiate(prefab);
         tempObj.name = objName;
         tempObj.SetActive(true);
         return tempObj;

@@ -314,7 +314,6 @@ public class OverPanel : BasePanel
             MyConfiguration.NOADS_TIMES = 0;
         }
 
-        int moneyGrown = GameStatus.gold - MyConfiguration.GetGold();
         // GameStatus.gold is saved on every game over, so the saved value always matches the
         // in-game total.
         MyConfiguration.SaveGold(GameStatus.gold);

@@ -101,7 +101,7 @@ public class PlayerControl :MonoBehaviour
             // Destroy is deferred to the end of the frame, so for the rest of this frame two
             // children are named "model".
             Destroy(oldModel);
-            GameObject tempGameObject = Instantiate(modelObj) as GameObject;
+            GameObject tempGameObject = Instantiate(modelObj);
             tempGameObject.name = "model";
             LTUtils.ChangeLayers(tempGameObject.transform, 11);
             tempGameObject.transform.parent = transform;			

@@ -54,7 +54,7 @@ public class PointsGenerator : MonoBehaviour {
 			GameStatus.gold ++;
 		}
         GameStatus.gold++;
-        Collider tempCollider =	(tempObj.transform.GetChild(0).GetComponent<BoxCollider>() as Collider);
+        Collider tempCollider = tempObj.transform.GetChild(0).GetComponent<BoxCollider>();
         // Turning off the collider stops a second pickup during the 0.5 s return delay.
         tempCollider.enabled = false;
 		tempObj.transform.GetChild(1).GetComponent<Animator>().Play("BeEaten");

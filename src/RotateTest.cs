@@ -50,9 +50,7 @@ public class RotateTest : MonoBehaviour {
 
         // Adds degrees per second scaled by frame time, so the turn rate stays the same whatever
         // the frame rate; at 20 and 0.05 s per frame each step adds 1 degree.
-        float speed = euler.y + Time.deltaTime * m_RotateSpeed;
-
-        euler.y = speed;
+        euler.y += Time.deltaTime * m_RotateSpeed;
 
         m_Target.rotation = Quaternion.Euler(euler);
     }

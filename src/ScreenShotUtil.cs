@@ -190,9 +190,8 @@ public class ScreenShotUtil : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         // 最后将这些纹理数据成一个png图片文件
         byte[] bytes = screenShot.EncodeToPNG();
-        string filename = imgPath;
         // Every capture writes to the same file, replacing the previous picture.
-        System.IO.File.WriteAllBytes(filename, bytes);
+        System.IO.File.WriteAllBytes(imgPath, bytes);
         Destroy(screenShot);
     }
 

@@ -131,16 +131,14 @@ public class SetPanel : MonoBehaviour {
     /// </summary>
     public void OnSubmit()
     {
-        string numString = missionNum.text;
         // Integer validation still lets a field be empty or "-": such a mission is none, such a
         // score or gold keeps the saved value.
         int setMissionNum;
-        int.TryParse(numString, out setMissionNum);
+        int.TryParse(missionNum.text, out setMissionNum);
         if (setMissionNum <= 0)
             setMissionNum = -1;
-        string tmp = bestScore.text;
         int setBestScore;
-        if (!int.TryParse(tmp, out setBestScore))
+        if (!int.TryParse(bestScore.text, out setBestScore))
             setBestScore = MyConfiguration.GetBestScore();
         int setGold;
         if (!int.TryParse(goldSet.text, out setGold))
@@ -150,7 +148,6 @@ public class SetPanel : MonoBehaviour {
         MapControl.fixedMission = setMissionNum;
         PlayerControl.getInstance().GetComponent<BoxCollider>().enabled = colliderSet.isOn;
 
-        int goldGrewn = setGold - GameStatus.gold;
         MyConfiguration.SaveGold(setGold);
         // Gold is written to storage and to the live status so both stay the same.
         GameStatus.gold = setGold;

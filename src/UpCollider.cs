@@ -9,9 +9,7 @@ public class UpCollider : MonoBehaviour{
 		if (GameStatus.currentState != GameStatus.GameState.PLAYING) {
 			return;
 		}
-		GameObject hitObj = collision.gameObject;
-		string name = hitObj.name;
-		if (name.Contains("floor")) {
+		if (collision.gameObject.name.Contains("floor")) {
 			LTDebug.LTDebug.Log("上半部分撞到地板了");
 			MusicControl.GetInstance().PlayHitWall();
 			GameStatus.GameOver();
