@@ -107,9 +107,9 @@ public class AutoMoveControl : MonoBehaviour {
 	/// </summary>
 	private void AutoMove(){
 		if(_isAvailable){
-		float sec = transform.position.x - _watchTransform.position.x;
+		float distance = transform.position.x - _watchTransform.position.x;
 			// Moving starts only once the watched object is within startOffset on x.
-			if((sec)<=_startOffset){
+			if((distance)<=_startOffset){
 				transform.position = Vector3.SmoothDamp(transform.position, _targetPosition, ref _velocity, _duringTime);
 				// The time left shrinks each frame and is passed again as the smoothing time, so
 				// the approach speeds up until it snaps to the target at zero.

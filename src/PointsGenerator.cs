@@ -38,10 +38,10 @@ public class PointsGenerator : MonoBehaviour {
         }
 	}
     //添加金币
-	public void AddPoint(float _i, float _j){
+	public void AddPoint(float x, float y){
         GameObject tempPoint = ObjectLoader.getInstance().GetGold();
-        tempUseVector.x = _i;
-        tempUseVector.y = _j;
+        tempUseVector.x = x;
+        tempUseVector.y = y;
         tempPoint.transform.position = tempUseVector;
         tempPoint.transform.parent = transform;
         // Child 1 holds the Animator that plays "BeEaten", and its offset is reset here for reuse.

@@ -64,8 +64,8 @@ public class SDKUtils
         IxlatorIAPSDK.setTestFunc2(SDKUtils.BANNER + "," + "YES");
     }
 
-    internal static void LogEvent(string v)
+    internal static void LogEvent(string eventName)
     {
-        IxlatorIAPSDK.setTestFunc2(EVENT + SEPERATOR + v);
+        IxlatorIAPSDK.setTestFunc2(EVENT + SEPERATOR + eventName);
     }
 }
