@@ -127,7 +127,7 @@ public class GameStatus : MonoBehaviour
         }
         // State changes are checked every fifth frame, so entry actions can lag a change by up to
         // four frames.
-        if (Time.frameCount % 5 == 0)
+        if (Time.frameCount % MyConfiguration.SKIP_FRAMES == 0)
         {
             WatchTheStatus();
         }
